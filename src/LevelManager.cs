@@ -10,6 +10,10 @@ public class LevelManager : MonoBehaviour
 	public static List<OneYummyLevel> yummyLevelsList = new List<OneYummyLevel> ();
 	public static List<OneMovingLevel> movingLevelsList = new List<OneMovingLevel> ();
 	string[] levelsStrings;
+	public static class everythingKindOfModes
+	{
+		public const int moving = 2;
+	}
 	private string fileName = "BunLevels.dat";
 
 	public IEnumerator FirstStart ()

@@ -1,0 +1,106 @@
+// Stand-in for 2D Toolkit (tk2d): sprites, the sprite animator, scrollable areas and UI items. Nothing
+// is drawn; the host clicks, presses and releases UI items in place of touches.
+using System;
+using UnityEngine;
+
+/// <summary>SetSprite keeps the sprite id.</summary>
+public class tk2dSprite : MonoBehaviour
+{
+    public int spriteId;
+    public Color color = Color.white;
+    public int SortingOrder;
+
+    public void SetSprite(int newSpriteId)
+    {
+        spriteId = newSpriteId;
+    }
+}
+
+public class tk2dSpriteAnimator : MonoBehaviour
+{
+    public string CurrentClipName { get; private set; }
+    public int CurrentFrame { get; private set; }
+    public bool Playing { get; private set; }
+
+    public tk2dSprite Sprite => GetComponent<tk2dSprite>();
+
+    public void Play(string clipName)
+    {
+        CurrentClipName = clipName;
+        Playing = true;
+    }
+
+    public void Stop()
+    {
+        Playing = false;
+    }
+
+    public void StopAndResetFrame()
+    {
+        Playing = false;
+        CurrentFrame = 0;
+    }
+
+    public void SetFrame(int frame)
+    {
+        CurrentFrame = frame;
+    }
+}
+
+/// <summary>SetScrollPercentWithoutEvent keeps the percent in Value.</summary>
+public class tk2dUIScrollableArea : MonoBehaviour
+{
+    public float VisibleAreaLength;
+    public float Value;
+
+    public void SetScrollPercentWithoutEvent(float percent)
+    {
+        Value = percent;
+    }
+}
+
+/// <summary>
+/// A touchable item. The host wires its handlers and simulates touches; nothing happens while the
+/// item's object is inactive or its BoxCollider is disabled.
+/// </summary>
+public class tk2dUIItem : MonoBehaviour
+{
+    public event Action OnClick;
+    public event Action OnDown;
+    public event Action OnUp;
+    public event Action<tk2dUIItem> OnClickUIItem;
+
+    public bool Touchable
+    {
+        get
+        {
+            BoxCollider box = GetComponent<BoxCollider>();
+            return gameObject.activeInHierarchy && (box == null || box.enabled);
+        }
+    }
+
+    public bool SimulateClick()
+    {
+        if (!Touchable)
+            return false;
+        OnClick?.Invoke();
+        OnClickUIItem?.Invoke(this);
+        return true;
+    }
+
+    public bool SimulateDown()
+    {
+        if (!Touchable)
+            return false;
+        OnDown?.Invoke();
+        return true;
+    }
+
+    public bool SimulateUp()
+    {
+        if (!Touchable)
+            return false;
+        OnUp?.Invoke();
+        return true;
+    }
+}
