@@ -492,7 +492,7 @@ public class GameFlowManager : MonoBehaviour
 	void Update ()
 	{
 		if (Input.GetKeyDown (KeyCode.Escape)) {
-			if (UIM.pauseGame.localPosition.x == 0) { 
+			if ((UIM.pauseGame.localPosition.x == 0) && (UIM.pauseGame.localPosition.y == 0)) { 
 				PauseGame (false, false);
 			} else if ((UIM.gameUI.activeInHierarchy && (!UIM.overlyOverlayingImage.gameObject.activeInHierarchy)) && ((UIM.gameWon.localPosition.y == -21) || (UIM.gameWon.localPosition.x == -12))) {
 					ShowLevelsMenu ();

@@ -181,10 +181,11 @@ public class Session
         return false;
     }
 
-    /// <summary>Active, and not on a panel that has slid off the screen.</summary>
+    /// <summary>Active, not on a panel that has slid off the screen, and not behind the panel in front.</summary>
     private bool Visible(Transform t)
     {
-        if (!t.gameObject.activeInHierarchy)
+        Transform front = Front();
+        if (!t.gameObject.activeInHierarchy || (front != null && !Under(t, front)))
             return false;
         foreach (Transform panel in Scene.slidingPanels)
             if (Under(t, panel) && !OnScreen(panel))
@@ -292,6 +293,13 @@ public class Session
             columns.Append(("x" + x).PadRight(5));
         text.AppendLine(columns.ToString().TrimEnd());
 
+        if (GM.hand.activeInHierarchy)
+        {
+            Vector3 hand = Scene.board.InverseTransformPoint(GM.hand.transform.position);
+            string[] directions = { "up", "left", "down", "right" };
+            int turn = Mathf.RoundToInt(GM.hand.transform.rotation.eulerAngles.z / 90f) % 4;
+            text.AppendLine("hand: " + Mathf.RoundToInt(hand.x / Scene.CellWidth) + "," + Mathf.RoundToInt(hand.y / Scene.CellHeight) + " " + directions[turn]);
+        }
         Transform bunny = GM.bunny.transform;
         if (bunny.localScale.x != 0f)
             text.AppendLine("character: " + Mathf.RoundToInt(bunny.localPosition.x / Scene.CellWidth) + "," + Mathf.RoundToInt(bunny.localPosition.y / Scene.CellHeight));
