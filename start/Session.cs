@@ -57,13 +57,13 @@ public class Session
                 if (words.Length == 3 && words[1] == "level")
                     TapLevel(int.Parse(words[2], CultureInfo.InvariantCulture));
                 else
-                    Touch(words, item => item.SimulateClick());
+                    Touch(words, true, item => item.SimulateClick());
                 break;
             case "hold":
-                Touch(words, item => item.SimulateDown());
+                Touch(words, false, item => item.SimulateDown());
                 break;
             case "release":
-                Touch(words, item => item.SimulateUp());
+                Touch(words, false, item => item.SimulateUp());
                 break;
             case "swipe":
                 Swipe(int.Parse(words[1], CultureInfo.InvariantCulture), int.Parse(words[2], CultureInfo.InvariantCulture), words[3]);
@@ -119,7 +119,8 @@ public class Session
             || GFM.GM.panelBlockingButtons.activeInHierarchy || Scene.splash.activeInHierarchy;
     }
 
-    private void Touch(string[] words, Func<tk2dUIItem, bool> touch)
+    /// <summary>A tap does nothing while a blocker is up; a hold or release is not blocked.</summary>
+    private void Touch(string[] words, bool tap, Func<tk2dUIItem, bool> touch)
     {
         string name = string.Join(" ", words, 1, words.Length - 1);
         Transform front = Front();
@@ -132,7 +133,7 @@ public class Session
             }
         if (found == null)
             output.WriteLine("no button " + name + " on screen");
-        else if (Blocked())
+        else if (tap && Blocked())
             output.WriteLine("the screen takes no touch now");
         else if (!touch(found))
             output.WriteLine(name + " does nothing");
