@@ -51,8 +51,8 @@ public class Scene
         GFM.YLM = Add<YummyLevelManager>(managers);
         GFM.MLM = Add<MovingLevelManager>(managers);
         BM = Add<ButtonsManager>(managers);
-        GFM.starsForClassicMode = 3;
-        GFM.starsForMovingMode = 6;
+        GFM.starsForClassicMode = 6;
+        GFM.starsForMovingMode = 12;
 
         UIManager UIM = GFM.UIM;
         GameManager GM = GFM.GM;

@@ -15,7 +15,7 @@ public class JobTests
         string menu = run.ToMenu().Do();
         Assert.Contains("screen: MainMenu\n", menu);
         Assert.Contains("YummyModeText: Yummy", menu);
-        Assert.Contains("ClassicLockStarsText: 0 / 3", menu);
+        Assert.Contains("ClassicLockStarsText: 0 / 6", menu);
     }
 
     [Fact]
@@ -74,26 +74,26 @@ public class JobTests
     [Fact]
     public void EachModeIsPlayedToAWin()
     {
-        using var run = new Run().ToMenu();
+        using var run = Run.WithAllModes();
         run.Do("tap ShowYummyLevels", "tap level 1");
         run.Solve();
         string yummy = run.Do("wait 6");
         Assert.Contains("WonHeader: Level 1 completed", yummy);
         Assert.Contains("stars won: 3", yummy);
 
-        run.Do("tap WinHome", "wait 2", "tap ShowClassicLevels", "tap level 1");
+        run.Do("tap WinLevels", "tap ShowHome", "tap ShowClassicLevels", "tap level 1");
         run.Solve();
         string classic = run.Do("wait 6");
         Assert.Contains("SolvedInText: Solved in 1 moves", classic);
         Assert.Contains("stars won: 3", classic);
 
-        run.Do("tap WinHome", "wait 2", "tap ShowMovingLevels", "tap level 1");
+        run.Do("tap WinLevels", "tap ShowHome", "tap ShowMovingLevels", "tap level 1");
         run.Solve();
         Assert.Contains("WonHeader: Level 1 completed", run.Do("wait 20"));
 
         Save save = SaveManager.ReturnSaveFile();
         Assert.Equal(new[] { 2, 2, 2 }, new[] { save.nextStarLevel, save.nextClassicLevel, save.nextMovingLevel });
-        Assert.Equal(new[] { 3, 3, 3 }, new[] { save.totalYummyMrkvas, save.totalClassicMrkvas, save.totalMovingMrkvas });
+        Assert.Equal(new[] { 15, 3, 3 }, new[] { save.totalYummyMrkvas, save.totalClassicMrkvas, save.totalMovingMrkvas });
     }
 
     [Fact]
@@ -185,10 +185,13 @@ public class JobTests
     }
 
     [Fact]
-    public void WonPanelLeadsToTheLevelsTheNextLevelAndHomeToUnlockAMode()
+    public void WonPanelLeadsToTheNextLevelTheLevelsAndHomeToUnlockAMode()
     {
-        var run = new Run().ToMenu();
+        using var run = new Run().ToMenu();
         run.Do("tap ShowYummyLevels", "tap level 1");
+        run.Solve();
+        Assert.Contains("buttons: WinLevels, GameRestart, WinNext", run.Do("wait 6"));
+        Assert.Contains("LevelNumber: 2", run.Do("tap WinNext", "wait 2"));
         run.Solve();
         Assert.Contains("buttons: WinHome, GameRestart (grey), WinNext (grey)", run.Do("wait 6"));
         LockUnlocking classicLock = run.GFM.UIM.classicLock;
@@ -196,15 +199,10 @@ public class JobTests
         Assert.Contains("screen: MainMenu\n", run.Do("tap WinHome"));
         Assert.False(classicLock.locked.activeSelf);
         Assert.True(classicLock.lockedLock.transform.localPosition.y <= -3f);
-        run.Dispose();
 
-        using var opened = Run.WithAllModes(save => Run.OpenLevels(save.yummyLevelsSave, 3, out save.nextStarLevel));
-        opened.Do("tap ShowYummyLevels", "tap level 3");
-        opened.Solve();
-        Assert.Contains("buttons: WinLevels, GameRestart, WinNext", opened.Do("wait 6"));
-        Assert.Contains("LevelNumber: 4", opened.Do("tap WinNext", "wait 2"));
-        opened.Solve();
-        Assert.Contains("screen: YummyMenu", opened.Do("wait 6", "tap WinLevels"));
+        run.Do("tap ShowYummyLevels", "tap level 3");
+        run.Solve();
+        Assert.Contains("screen: YummyMenu", run.Do("wait 6", "tap WinLevels"));
     }
 
     [Fact]

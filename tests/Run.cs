@@ -69,12 +69,12 @@ public sealed class Run : IDisposable
         return first.Restart();
     }
 
-    /// <summary>Classic and moving open, as after six stars.</summary>
+    /// <summary>Classic and moving open, as after twelve stars.</summary>
     public static Run WithAllModes(Action<Save> change = null)
     {
         return WithProgress(save =>
         {
-            save.totalYummyMrkvas = 6;
+            save.totalYummyMrkvas = 12;
             change?.Invoke(save);
         });
     }
