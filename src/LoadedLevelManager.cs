@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,12 +22,7 @@ public class LoadedLevelManager : MonoBehaviour
     public void CreateClassicLevel()
     {
         OneClassicLevel level = LevelManager.classicLevelsList[GM.thisLevelID];
-        SetLevelNumbers(level.size, level.movesForThreeMrkvas, level.movesForTwoMrkvas, level.timeToStart);
-        for (int i = 0; i < level.tiles.Count; i++)
-        {
-            CreateTile(i, level.tiles[i].id, level.tiles[i].rotation, level.tiles[i].movable, false);
-        }
-        FinishLevel(SaveManager.ReturnSaveFile().classicHintsCollected);
+        CreateLevel(level.size, level.movesForThreeMrkvas, level.movesForTwoMrkvas, level.timeToStart, level.tiles, SaveManager.ReturnSaveFile().classicHintsCollected);
     }
 
     public void CreateYummyLevel()
@@ -43,12 +39,17 @@ public class LoadedLevelManager : MonoBehaviour
     public void CreateMovingLevel()
     {
         OneMovingLevel level = LevelManager.movingLevelsList[GM.thisLevelID];
-        SetLevelNumbers(level.size, level.movesForThreeMrkvas, level.movesForTwoMrkvas, level.timeToStart);
-        for (int i = 0; i < level.tiles.Count; i++)
+        CreateLevel(level.size, level.movesForThreeMrkvas, level.movesForTwoMrkvas, level.timeToStart, level.tiles, SaveManager.ReturnSaveFile().movingHintsCollected);
+    }
+
+    private void CreateLevel(int size, int movesThree, int movesTwo, int time, List<ClassicLevelTile> tiles, int hintsCollected)
+    {
+        SetLevelNumbers(size, movesThree, movesTwo, time);
+        for (int i = 0; i < tiles.Count; i++)
         {
-            CreateTile(i, level.tiles[i].id, level.tiles[i].rotation, level.tiles[i].movable, false);
+            CreateTile(i, tiles[i].id, tiles[i].rotation, tiles[i].movable, false);
         }
-        FinishLevel(SaveManager.ReturnSaveFile().movingHintsCollected);
+        FinishLevel(hintsCollected);
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -116,11 +114,7 @@ public class BoardRules
         run.Do("tap ShowMovingLevels", "tap level 4");
         string shown = run.Do("tap GameHint", "wait 8");
         Assert.Contains("character: 1,0", shown);
-        for (int moves = 0; moves < 3; moves++)
-        {
-            Match hand = Regex.Match(shown, "hand: (\\d+),(\\d+) (\\w+)");
-            shown = run.Do("swipe " + hand.Groups[1] + " " + hand.Groups[2] + " " + hand.Groups[3]);
-        }
+        run.FollowTheHand(shown);
         Assert.Contains("WonHeader: Level 4 completed", run.Do("wait 12"));
     }
 

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -136,12 +135,9 @@ public class JobTests
         run.Do("tap ShowYummyLevels", "tap level 2");
         string shown = run.Do("tap GameHint", "wait 2");
         Assert.Contains("HintText: Hint (4/5)", shown);
-        for (int moves = 0; moves < 10 && !shown.Contains("screen: GameUI, GameWon"); moves++)
-        {
-            string[] hand = System.Text.RegularExpressions.Regex.Match(shown, "hand: (\\d+),(\\d+) (\\w+)").Groups[0].Value.Split(' ', ',');
-            shown = run.Do("swipe " + hand[1] + " " + hand[2] + " " + hand[3], "wait 4");
-        }
-        Assert.Contains("WonHeader: Level 2 completed", shown);
+        Assert.Contains("hand: 0,2 right", shown);
+        run.FollowTheHand(shown);
+        Assert.Contains("WonHeader: Level 2 completed", run.Do("wait 6"));
     }
 
     [Fact]

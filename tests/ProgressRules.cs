@@ -1,5 +1,4 @@
 using System.IO;
-using SmartLocalization;
 using UnityEngine;
 using Xunit;
 

@@ -107,6 +107,19 @@ public sealed class Run : IDisposable
             }
     }
 
+    /// <summary>Slides as the hand of a hint shows, while it shows.</summary>
+    public string FollowTheHand(string shown)
+    {
+        for (Match hand = Hand(shown); hand.Success; hand = Hand(shown))
+            shown = Do("swipe " + hand.Groups[1] + " " + hand.Groups[2] + " " + hand.Groups[3]);
+        return shown;
+    }
+
+    private static Match Hand(string shown)
+    {
+        return Regex.Match(shown, "hand: (\\d+),(\\d+) (\\w+)");
+    }
+
     /// <summary>The cell of the tile with that gameId.</summary>
     public (int x, int y) Cell(int gameId)
     {
