@@ -116,7 +116,7 @@ public class Session
     private bool Blocked()
     {
         return GFM.UIM.overlyOverlayingImage.gameObject.activeInHierarchy || GFM.UIM.buttonsBlocker.activeInHierarchy
-            || GFM.GM.panelBlockingButtons.activeInHierarchy || Scene.splash.activeInHierarchy;
+            || GFM.GM.panelBlockingButtons.activeInHierarchy;
     }
 
     /// <summary>A tap does nothing while a blocker is up; a hold or release is not blocked.</summary>
