@@ -165,18 +165,15 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Nothing is emitted.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

@@ -165,11 +165,6 @@ namespace UnityEngine
             return button == 0 && mouseUp;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && mouseHeld;
-        }
-
         public static void PressKey(KeyCode key)
         {
             keysDown.Add(key);
@@ -203,7 +198,6 @@ namespace UnityEngine
     /// <summary>Orthographic; its pixel size is the host's screen size.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         public static Camera main => Host.cameras.Find(c => c.enabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera");
@@ -236,7 +230,6 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         public readonly byte[] bytes;
-        public readonly string error;
 
         public WWW(string url)
         {
@@ -249,9 +242,8 @@ namespace UnityEngine
             {
                 bytes = File.ReadAllBytes(path);
             }
-            catch (IOException e)
+            catch (IOException)
             {
-                error = e.Message;
                 bytes = new byte[0];
             }
         }

@@ -9,7 +9,6 @@ namespace SmartLocalization
 {
     public class SmartCultureInfo
     {
-        public string languageCode;
         public string englishName;
     }
 
@@ -51,7 +50,7 @@ namespace SmartLocalization
                 if (split > 0)
                     texts[line.Substring(0, split)] = line.Substring(split + 1);
             }
-            CurrentlyLoadedCulture = new SmartCultureInfo { languageCode = languageCode, englishName = new CultureInfo(languageCode).EnglishName };
+            CurrentlyLoadedCulture = new SmartCultureInfo { englishName = new CultureInfo(languageCode).EnglishName };
         }
 
         /// <summary>null for a key the language does not hold.</summary>

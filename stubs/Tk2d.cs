@@ -16,17 +16,15 @@ public class tk2dSprite : MonoBehaviour
     }
 }
 
+/// <summary>A clip plays until stopped; no frames are drawn.</summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public string CurrentClipName { get; private set; }
-    public int CurrentFrame { get; private set; }
     public bool Playing { get; private set; }
 
     public tk2dSprite Sprite => GetComponent<tk2dSprite>();
 
     public void Play(string clipName)
     {
-        CurrentClipName = clipName;
         Playing = true;
     }
 
@@ -38,12 +36,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public void StopAndResetFrame()
     {
         Playing = false;
-        CurrentFrame = 0;
     }
 
     public void SetFrame(int frame)
     {
-        CurrentFrame = frame;
     }
 }
 
@@ -70,7 +66,7 @@ public class tk2dUIItem : MonoBehaviour
     public event Action OnUp;
     public event Action<tk2dUIItem> OnClickUIItem;
 
-    public bool Touchable
+    private bool Touchable
     {
         get
         {
