@@ -68,7 +68,7 @@ public class Session
             case "swipe":
                 Swipe(int.Parse(words[1], CultureInfo.InvariantCulture), int.Parse(words[2], CultureInfo.InvariantCulture), words[3]);
                 break;
-            case "key":
+            case "key" when words.Length == 2 && words[1] == "escape":
                 Input.PressKey(KeyCode.Escape);
                 break;
             case "background":
