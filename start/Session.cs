@@ -183,9 +183,8 @@ public class Session
     }
 
     /// <summary>Active, not on a panel that has slid off the screen, and not behind the panel in front.</summary>
-    private bool Visible(Transform t)
+    private bool Visible(Transform t, Transform front)
     {
-        Transform front = Front();
         if (!t.gameObject.activeInHierarchy || (front != null && !Under(t, front)))
             return false;
         foreach (Transform panel in Scene.slidingPanels)
@@ -219,16 +218,17 @@ public class Session
                 screens.Add(panel.name);
         text.AppendLine("screen: " + string.Join(", ", screens));
 
+        Transform front = Front();
         var buttons = new List<string>();
         foreach (tk2dUIItem item in Scene.buttons)
-            if (item.GetComponent<LevelSelectionButton>() == null && Visible(item.transform))
+            if (item.GetComponent<LevelSelectionButton>() == null && Visible(item.transform, front))
                 buttons.Add(item.name + (item.GetComponent<BoxCollider>().enabled ? "" : " (grey)"));
         text.AppendLine("buttons: " + string.Join(", ", buttons));
 
         foreach (GameObject go in Host.Objects)
         {
             TextMeshPro label = go.GetComponent<TextMeshPro>();
-            if (label != null && label.text != string.Empty && go.transform.parent.GetComponent<LevelSelectionButton>() == null && Visible(go.transform))
+            if (label != null && label.text != string.Empty && go.transform.parent.GetComponent<LevelSelectionButton>() == null && Visible(go.transform, front))
                 text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
         }
 
