@@ -205,6 +205,7 @@ public class GameManager : MonoBehaviour
         ImobilizeEveryTile();
         HideHint();
         panelBlockingButtons.SetActive(true);
+        UIM.EnableDisablingOverlay(true); // the back key waits for the won panel; ShowGameWon takes it off
         StartCoroutine(UIM.AnimGoOrComplCoroutine(false));
 
         Bunny bunnyScript = bunny.GetComponent<Bunny>();

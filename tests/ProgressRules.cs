@@ -128,7 +128,7 @@ public class ProgressRules
     }
 
     [Fact]
-    public void EscapeGoesBackOneStepFromEachScreen()
+    public void EscapeGoesBackOneStepFromEachScreenButNotDuringTheWinWalk()
     {
         using var run = new Run().ToMenu();
         Assert.Contains("screen: MainMenu\n", run.Do("tap ShowSettings", "key escape"));
@@ -136,6 +136,6 @@ public class ProgressRules
         Assert.Contains("screen: GameUI, PauseGame", run.Do("tap level 1", "tap GamePause"));
         Assert.Contains("screen: GameUI\n", run.Do("key escape"));
         run.Solve();
-        Assert.Contains("screen: GameUI, GameWon", run.Do("wait 6", "key escape"));
+        Assert.Contains("screen: GameUI, GameWon", run.Do("key escape", "wait 6", "key escape"));
     }
 }
