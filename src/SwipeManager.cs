@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A press on a board tile and its release slide that tile the way the finger went.
+/// A press on a board tile and its release slide that tile the way the finger went; not while paused.
 /// </summary>
 public class SwipeManager : MonoBehaviour
 {
@@ -12,7 +12,7 @@ public class SwipeManager : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0) && !GFM.UIM.overlyOverlayingImage.gameObject.activeInHierarchy)
+        if (Input.GetMouseButtonDown(0) && Time.timeScale > 0f && !GFM.UIM.overlyOverlayingImage.gameObject.activeInHierarchy)
         {
             pressPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             pressedTile = TileAt(pressPoint);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules of a level: the path, the stars, the hints and their timer.</summary>
+/// <summary>The rules of a level: the path, the stars, swipes under the pause panel, the hints and their timer.</summary>
 public class BoardRules
 {
     /// <summary>
@@ -71,6 +71,16 @@ public class BoardRules
         Assert.Equal((3, 1), (saved.mrkvas, saved.moves));
         Assert.Equal(3, SaveManager.ReturnSaveFile().totalClassicMrkvas);
         Assert.Contains("BestMoves: 1", run.Do("tap GameRestart", "wait 2"));
+    }
+
+    [Fact]
+    public void ASwipeUnderThePausePanelMovesNothingAndResumeStillWorks()
+    {
+        using var run = new Run().ToMenu();
+        string paused = run.Do("tap ShowYummyLevels", "tap level 1", "wait 2", "tap GamePause");
+        string resumed = run.Do("swipe 1 0 up", "tap PauseUnpause");
+        Assert.Contains("screen: GameUI\n", resumed);
+        Assert.Equal(Run.Board(paused), Run.Board(resumed));
     }
 
     [Fact]
