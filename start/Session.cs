@@ -57,7 +57,7 @@ public class Session
                 if (words.Length == 3 && words[1] == "level")
                     TapLevel(int.Parse(words[2], CultureInfo.InvariantCulture));
                 else
-                    Touch(words, true, item => item.SimulateClick());
+                    Touch(words, true, item => item.SimulateTap());
                 break;
             case "hold":
                 Touch(words, false, item => item.SimulateDown());
@@ -146,7 +146,7 @@ public class Session
                 foreach (LevelSelectionButton button in GFM.UIM.menuObjects[menu].GetComponentInChildren<tk2dUIScrollableArea>().GetComponentsInChildren<LevelSelectionButton>())
                     if (button.id == number)
                     {
-                        if (!button.GetComponent<tk2dUIItem>().SimulateClick())
+                        if (!button.GetComponent<tk2dUIItem>().SimulateTap())
                             output.WriteLine("level " + number + " is locked");
                         return;
                     }

@@ -84,6 +84,12 @@ public class tk2dUIItem : MonoBehaviour
         return true;
     }
 
+    /// <summary>A touch: the press, the release, then the click.</summary>
+    public bool SimulateTap()
+    {
+        return SimulateDown() && SimulateUp() && SimulateClick();
+    }
+
     public bool SimulateDown()
     {
         if (!Touchable)

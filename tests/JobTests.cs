@@ -145,9 +145,9 @@ public class JobTests
     {
         using var run = Run.WithAllModes();
         Assert.Contains("Countdown: 5", run.Do("tap ShowMovingLevels", "tap level 1"));
-        Assert.DoesNotContain("Countdown", run.Do("hold GameFaster", "release GameFaster"));
+        Assert.DoesNotContain("Countdown", run.Do("tap GameFaster"));
         run.Solve();
-        Assert.Contains("WonHeader: Level 1 completed", run.Do("hold GameFaster", "wait 3"));
+        Assert.Contains("WonHeader: Level 1 completed", run.Do("hold GameFaster", "wait 4"));
     }
 
     [Fact]
