@@ -83,6 +83,8 @@ public class Corners : MonoBehaviour {
 			cornerTiles[i].transform.parent = dispenserParent.transform;
 			cornerTiles[i].SetActive(false);
 		}
+
+		currID = 0;
 	}
 
 	public void SetTiles(GameManager GM)

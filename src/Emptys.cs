@@ -83,6 +83,8 @@ public class Emptys : MonoBehaviour {
 			emptyTiles[i].transform.parent = dispenserParent.transform;
 			emptyTiles[i].SetActive(false);
 		}
+
+		currID = 0;
 	}
 
 	public void SetTiles(GameManager GM)

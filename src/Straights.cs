@@ -82,6 +82,8 @@ public class Straights : MonoBehaviour {
 			straightTiles[i].transform.parent = dispenserParent.transform;
 			straightTiles[i].SetActive(false);
 		}
+
+		currID = 0;
 	}
 
 	public void SetTiles(GameManager GM)
