@@ -345,6 +345,8 @@ public class GameFlowManager : MonoBehaviour
 			temporarySave.classicLevelsSave [thisLevelID].mrkvas = GM.collectedStars;
 		}
 		//moves vloz movehistycount pokud neni definovano nebo je mensi, mrkvas==colect
+		temporarySave.totalClassicMrkvas -= previousStarsOnThisLevel;
+		temporarySave.totalClassicMrkvas += temporarySave.classicLevelsSave [GM.thisLevelID].mrkvas;
 		yield return null;
 		if (temporarySave.classicLevelsSave.Count == thisLevelID + 1) {
 			if (temporarySave.totalClassicMrkvas == temporarySave.classicLevelsSave.Count * 3) {
@@ -358,8 +360,6 @@ public class GameFlowManager : MonoBehaviour
 		}//pokud jsou levely dokonceny
 
 		yield return null;
-		temporarySave.totalClassicMrkvas -= previousStarsOnThisLevel;
-		temporarySave.totalClassicMrkvas += temporarySave.classicLevelsSave [GM.thisLevelID].mrkvas;
 		LLM.bestMoves = temporarySave.classicLevelsSave [thisLevelID].moves;
 		temporarySave.numberOfHints = HM.currentHintCount;
 		temporarySave.hintsTimer = HM.timeFromStart;
@@ -377,6 +377,8 @@ public class GameFlowManager : MonoBehaviour
 		if (temporarySave.yummyLevelsSave [thisLevelID].mrkvas <= GM.collectedStars) {
 			temporarySave.yummyLevelsSave [thisLevelID].mrkvas = GM.collectedStars;
 		}
+		temporarySave.totalYummyMrkvas -= previousStarsOnThisLevel;
+		temporarySave.totalYummyMrkvas += temporarySave.yummyLevelsSave [thisLevelID].mrkvas;
 		yield return null;
 		if (temporarySave.yummyLevelsSave.Count == thisLevelID + 1) {
 			if (temporarySave.totalYummyMrkvas == temporarySave.yummyLevelsSave.Count * 3) {
@@ -390,8 +392,6 @@ public class GameFlowManager : MonoBehaviour
 		}
 
 		yield return null;
-		temporarySave.totalYummyMrkvas -= previousStarsOnThisLevel;
-		temporarySave.totalYummyMrkvas += temporarySave.yummyLevelsSave [thisLevelID].mrkvas;
 		LLM.bestMoves = temporarySave.yummyLevelsSave [thisLevelID].moves;
 		temporarySave.numberOfHints = HM.currentHintCount;
 		temporarySave.hintsTimer = HM.timeFromStart;
@@ -409,6 +409,8 @@ public class GameFlowManager : MonoBehaviour
 			temporarySave.movingLevelsSave [thisLevelID].moves = tempMoves;
 			temporarySave.movingLevelsSave [thisLevelID].mrkvas = GM.collectedStars;
 		}
+		temporarySave.totalMovingMrkvas -= previousStarsOnThisLevel;
+		temporarySave.totalMovingMrkvas += temporarySave.movingLevelsSave [thisLevelID].mrkvas;
 
 		yield return null;
 		if (temporarySave.movingLevelsSave.Count == thisLevelID + 1) {
@@ -423,8 +425,6 @@ public class GameFlowManager : MonoBehaviour
 		}
 
 		yield return null;
-		temporarySave.totalMovingMrkvas -= previousStarsOnThisLevel;
-		temporarySave.totalMovingMrkvas += temporarySave.movingLevelsSave [thisLevelID].mrkvas;
 
 		LLM.bestMoves = temporarySave.movingLevelsSave [thisLevelID].moves;
 		temporarySave.numberOfHints = HM.currentHintCount;
