@@ -47,7 +47,7 @@ public class Tween : MonoBehaviour
 		}
 		
 		tr.localPosition = newPosition;
-		while (time < step/4) {
+		while (time < 1/(step*4)) {
 			tr.localPosition = newPosition + direction*Mathf.Sin (Mathf.PI * (time * step*4)) * sizeOfOvershoot;
 			time += Time.fixedDeltaTime;
 			yield return new WaitForEndOfFrame ();
@@ -117,7 +117,7 @@ public class Tween : MonoBehaviour
 			yield return new WaitForEndOfFrame ();
 		}
 		
-		while (time < step/4) {
+		while (time < 1/(step*4)) {
 			tr.localScale = newScale + direction*Mathf.Sin (Mathf.PI * (time * step*4)) * sizeOfOverShoot;
 			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame ();
@@ -208,7 +208,7 @@ public class Tween : MonoBehaviour
 		var oldPosition = tr.localPosition;
 		
 		while (elapsedTime < time) {
-			tr.localPosition = Random.insideUnitCircle * shakeAmount;
+			tr.localPosition = oldPosition + (Vector3)(Random.insideUnitCircle * shakeAmount);
 			elapsedTime += Time.unscaledDeltaTime;
 			yield return new WaitForEndOfFrame ();
 		}

@@ -83,6 +83,23 @@ public class BoardRules
         Assert.Equal(Run.Board(paused), Run.Board(resumed));
     }
 
+    /// <summary>After 15 s idle the character's bubble swells past its size and settles at it.</summary>
+    [Fact]
+    public void AnIdleCharactersBubblePopsOutThenSettles()
+    {
+        using var run = new Run().ToMenu();
+        run.Do("tap ShowYummyLevels", "tap level 1", "wait 14");
+        Transform bubble = run.GM.bunny.GetComponent<Bunny>().bunnyText;
+        float largest = 0f;
+        for (int frame = 0; frame < 240; frame++)
+        {
+            run.Session.Wait(Host.FrameTime);
+            largest = System.Math.Max(largest, bubble.localScale.x);
+        }
+        Assert.True(largest > 2f, "largest " + largest);
+        Assert.Equal(Vector3.one, bubble.localScale);
+    }
+
     [Fact]
     public void HintOnLevelOneShowsTheHandWithoutUsingAHint()
     {
