@@ -254,8 +254,11 @@ public class AudioManager : MonoBehaviour
         fastSlowBunnyWalk = fastOrSlow;
 
         bunnySoundSource.loop = true;
-        bunnyIsWalking = true;
-        StartCoroutine(BunnyWalking());
+        if (!bunnyIsWalking)
+        {
+            bunnyIsWalking = true;
+            StartCoroutine(BunnyWalking());
+        }
     }
 
     // bunny stop sound
