@@ -26,9 +26,9 @@ public class BezierSpline : MonoBehaviour
     {
         // first point to last point evaluation
         if (direction[tile])
-            return transform.TransformPoint(Bezier.GetPoint(tilesCreatingSpline[tile].forSpline[0].transform.position, tilesCreatingSpline[tile].forSpline[1].transform.position, tilesCreatingSpline[tile].forSpline[2].transform.position, tilesCreatingSpline[tile].forSpline[3].transform.position, t));
+            return Bezier.GetPoint(tilesCreatingSpline[tile].forSpline[0].transform.position, tilesCreatingSpline[tile].forSpline[1].transform.position, tilesCreatingSpline[tile].forSpline[2].transform.position, tilesCreatingSpline[tile].forSpline[3].transform.position, t);
         else // last point to first point evaluation   
-            return transform.TransformPoint(Bezier.GetPoint(tilesCreatingSpline[tile].forSpline[3].transform.position, tilesCreatingSpline[tile].forSpline[2].transform.position, tilesCreatingSpline[tile].forSpline[1].transform.position, tilesCreatingSpline[tile].forSpline[0].transform.position, t));
+            return Bezier.GetPoint(tilesCreatingSpline[tile].forSpline[3].transform.position, tilesCreatingSpline[tile].forSpline[2].transform.position, tilesCreatingSpline[tile].forSpline[1].transform.position, tilesCreatingSpline[tile].forSpline[0].transform.position, t);
     }
 
     public void AddToCurve(Tiles tile)

@@ -68,7 +68,7 @@ public class Bunny : MonoBehaviour {
 		tr.localScale = new Vector3(0f, 0f);
 		tr.position = spline.GetPoint(progress, 0);
 
-		tempVector = spline.GetPoint(0.2f, tileProgress);
+		tempVector = spline.GetPoint(0.2f, 0);
 
 		// Direction codes: 0 up, 1 right, 2 down, 3 left, judged from the point 0.2 into the tile.
 		// X is tested before y. If both differences are within 0.1, the previous value is kept.
