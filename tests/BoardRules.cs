@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules of a level: the path, the stars, swipes under the pause panel, the hints and their timer.</summary>
+/// <summary>The rules of a level: the path, the stars, swipes under the pause panel, the idle bubble, the hints and their timer.</summary>
 public class BoardRules
 {
     /// <summary>
