@@ -350,7 +350,7 @@ public class BallScript : MonoBehaviour
         {
             GFM.revertMoveInMovingMode = true;
             GFM.GM.playing = false;
-            GFM.GM.ImobilizeEveryTile();
+            GFM.GM.ImmobilizeEveryTile();
             yield return StartCoroutine(ExplosionOfTheBall());
             GFM.GM.LevelFailed();
         }
@@ -358,7 +358,7 @@ public class BallScript : MonoBehaviour
         {
             GFM.revertMoveInMovingMode = true;
             GFM.GM.playing = false;
-            GFM.GM.ImobilizeEveryTile();
+            GFM.GM.ImmobilizeEveryTile();
             yield return StartCoroutine(ExplosionOfTheBall());
             GFM.GM.LevelFailed();
         }
@@ -366,7 +366,7 @@ public class BallScript : MonoBehaviour
         {
             GFM.revertMoveInMovingMode = true;
             GFM.GM.playing = false;
-            GFM.GM.ImobilizeEveryTile();
+            GFM.GM.ImmobilizeEveryTile();
             yield return StartCoroutine(FallOfTheBall());
             GFM.GM.LevelFailed();
         }

@@ -599,19 +599,19 @@ public class Bunny : MonoBehaviour {
 		if(tr.localPosition.x < -0.3f || tr.localPosition.x > (GFM.LLM.sizeOfGame - 1) * 2.05f + 0.3f || tr.localPosition.y < -0.3f || tr.localPosition.y > (GFM.LLM.sizeOfGame - 1) * 1.85f + 0.3f) {
 			GFM.revertMoveInMovingMode = true;
 			GFM.GM.playing = false;
-			GFM.GM.ImobilizeEveryTile();
+			GFM.GM.ImmobilizeEveryTile();
 			yield return StartCoroutine(ExplosionOfTheBunny(false));
 			GFM.GM.LevelFailed();
 		} else if(spline.tilesCreatingSpline.Count > 0 && touchingTiles.Count == 2 && touchingTiles[1] != null && touchingTiles[1].gameObject.tag != endTag) {
 			GFM.revertMoveInMovingMode = true;
 			GFM.GM.playing = false;
-			GFM.GM.ImobilizeEveryTile();
+			GFM.GM.ImmobilizeEveryTile();
 			yield return StartCoroutine(ExplosionOfTheBunny(false));
 			GFM.GM.LevelFailed();
 		} else if(spline.tilesCreatingSpline.Count > 0 && spline.tilesCreatingSpline[spline.tilesCreatingSpline.Count - 1].gameObject.tag != endTag) {
 			GFM.revertMoveInMovingMode = true;
 			GFM.GM.playing = false;
-			GFM.GM.ImobilizeEveryTile();
+			GFM.GM.ImmobilizeEveryTile();
 			yield return StartCoroutine(ExplosionOfTheBunny(true));
 			GFM.GM.LevelFailed();
 		}

@@ -167,36 +167,36 @@ public class ButtonsManager :  MonoBehaviour {
 	public void ChangeLanguageEn()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.english);
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.english);
 	}
 
 	public void ChangeLanguageDe()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.german);
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.german);
 	}
 
 	public void ChangeLanguageEs()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.spanish);
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.spanish);
 	}
 
 	public void ChangeLanguageFr()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.french);
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.french);
 	}
 
 	public void ChangeLanguageIt()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.italian);
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.italian);
 	}
 
 	public void ChangeLanguageBrPt()
 	{
 		AM.PlayButtonSound ();
-		GFM.LcM.ChangeLanguagetTo (LanguageConstants.Language.portuguese );
+		GFM.LcM.ChangeLanguageTo (LanguageConstants.Language.portuguese );
 	}
 }

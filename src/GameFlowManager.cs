@@ -186,7 +186,7 @@ public class GameFlowManager : MonoBehaviour
 	}
 	private void LoadLanguage ()
 	{
-		LcM.ChangeLanguagetTo (PlayerPrefs.GetInt (key4));
+		LcM.ChangeLanguageTo (PlayerPrefs.GetInt (key4));
 	}
 	public void SaveOnlyLanguage (int language)
 	{

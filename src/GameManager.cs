@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour
     public void StopPlaying()
     {
         playing = false;
-        ImobilizeEveryTile();
+        ImmobilizeEveryTile();
 
         Bunny bunnyScript = bunny.GetComponent<Bunny>();
         bunnyScript.StopAllCoroutines();
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
         GFM.AM.StopBunnySound();
     }
 
-    public void ImobilizeEveryTile()
+    public void ImmobilizeEveryTile()
     {
         SetTilesPlaying(false);
     }
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
     private IEnumerator WinLevel()
     {
         playing = false;
-        ImobilizeEveryTile();
+        ImmobilizeEveryTile();
         HideHint();
         panelBlockingButtons.SetActive(true);
         UIM.EnableDisablingOverlay(true); // the back key waits for the won panel; ShowGameWon takes it off

@@ -1,5 +1,5 @@
 /// <summary>
-/// The language codes that LocalizationManager.ChangeLanguagetTo takes and GameFlowManager saves.
+/// The language codes that LocalizationManager.ChangeLanguageTo takes and GameFlowManager saves.
 /// </summary>
 public static class LanguageConstants
 {

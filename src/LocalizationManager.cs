@@ -216,7 +216,7 @@ public class LocalizationManager : MonoBehaviour
         Debug.Log("Detected language of system: " + sysLang);
 
         // Saved codes are 1 en, 2 de, 3 es, 4 fr, 5 it and 6 pt-BR; they must match the cases in
-        // ChangeLanguagetTo.
+        // ChangeLanguageTo.
         int numericLanguageCode = 1;
 
         if (sysLang != "Unknown")
@@ -246,7 +246,7 @@ public class LocalizationManager : MonoBehaviour
     /// Takes the same codes as SetLanguageOnStart. A value outside 1 to 6 keeps the current
     /// language, but it is still saved and the strings are still reloaded.
     /// </summary>
-    public void ChangeLanguagetTo(int langID)
+    public void ChangeLanguageTo(int langID)
     {
 
         switch (langID)

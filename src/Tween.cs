@@ -185,7 +185,7 @@ public class Tween : MonoBehaviour
 		}
 	}
 	
-	public static IEnumerator ConstatRotation2D (Transform tr, float speedAndDirection)
+	public static IEnumerator ConstantRotation2D (Transform tr, float speedAndDirection)
 	{
 		if (tr == null)
 			yield break;

@@ -470,7 +470,7 @@ public class UIManager : MonoBehaviour
         }
         Vector3 oldPos = topMrkvas[id].transform.localPosition;
         StartCoroutine(Tween.MoveToLocalPositionLinear(topMrkvas[id].transform, topMrkvas[id].transform.localPosition + Vector3.down * Random.Range(4f, 8f) + Vector3.right * Random.Range(-3f, 3f), 2.0f));
-        StartCoroutine(Tween.ConstatRotation2D(topMrkvas[id].transform, Random.Range(-1f, 1f)*20f));
+        StartCoroutine(Tween.ConstantRotation2D(topMrkvas[id].transform, Random.Range(-1f, 1f)*20f));
         yield return new WaitForSeconds(0.9f);
         yield return StartCoroutine(Tween.ColorLerp(topMrkvas[id].GetComponent<tk2dSprite>(), Color.white, new Color(1, 1, 1, 0), 1f));
         yield return null;

@@ -118,11 +118,11 @@ public class ProgressRules
         string[] yummy = { "Yummy", "Lecker", "Delicioso", "Gourmand", "Goloso", "Gostoso" };
         for (int code = 1; code <= 6; code++)
         {
-            run.GFM.LcM.ChangeLanguagetTo(code);
+            run.GFM.LcM.ChangeLanguageTo(code);
             Assert.Equal(yummy[code - 1], run.GFM.LcM.UI_YummyMode.text);
             Assert.Equal(code, PlayerPrefs.GetInt("language"));
         }
-        run.GFM.LcM.ChangeLanguagetTo(9);
+        run.GFM.LcM.ChangeLanguageTo(9);
         Assert.Equal("Gostoso", run.GFM.LcM.UI_YummyMode.text);
         Assert.Equal(9, PlayerPrefs.GetInt("language"));
     }
