@@ -538,13 +538,13 @@ public class Bunny : MonoBehaviour {
 	public void TriggerEnteredFromBox(Collider2D col) {
 		if(col.tag == mrkvaTag && moving) {
 			// The sprite index is read before the present is destroyed.
-			int cacheInt = col.gameObject.GetComponent<Mrkva>().selectedSprite;
+			int presentSprite = col.gameObject.GetComponent<Mrkva>().selectedSprite;
 			col.gameObject.GetComponent<Mrkva>().DestroyThisGameObject();
 			GFM.GM.collectedStars += 1;
 			// Integer Random.Range excludes the maximum, so clip 2, 3 or 4 plays.
 			GFM.AM.PlayAudioClip(UnityEngine.Random.Range(2, 5));
 
-			CollectPresentAnim(cacheInt);
+			CollectPresentAnim(presentSprite);
 		} else if(col.tag == hintTag) {
 			StartCoroutine(col.gameObject.GetComponent<TargetScript>().HideTarget());
 			GFM.GM.end.GetComponent<Tiles>().hint = false;

@@ -414,9 +414,9 @@ public class UIManager : MonoBehaviour
         GFM.SaveOnlySound();
     }
 
-    public void EnableDisablingOverlay(bool YN)
+    public void EnableDisablingOverlay(bool enable)
     {
-        overlyOverlayingImage.gameObject.SetActive(YN);
+        overlyOverlayingImage.gameObject.SetActive(enable);
     }
 
     public void RefreshMovesCount()
