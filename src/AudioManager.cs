@@ -280,11 +280,11 @@ public class AudioManager : MonoBehaviour
         {
             if (fastSlowBunnyWalk)
             {
-                bunnySoundSource.pitch = UnityEngine.Random.Range(0.9f + ((float)bunnyClip * 0.3f), 1.1f + ((float)bunnyClip * 0.3f));
+                bunnySoundSource.pitch = UnityEngine.Random.Range(0.9f + bunnyClip * 0.3f, 1.1f + bunnyClip * 0.3f);
             }
             else
             {
-                bunnySoundSource.pitch = UnityEngine.Random.Range(0.7f + ((float)bunnyClip * 0.3f), 0.9f + ((float)bunnyClip * 0.3f));
+                bunnySoundSource.pitch = UnityEngine.Random.Range(0.7f + bunnyClip * 0.3f, 0.9f + bunnyClip * 0.3f);
             }
 
             yield return new WaitForEndOfFrame();

@@ -58,8 +58,7 @@ public class BezierSpline : MonoBehaviour
     public void InitCurve(Tiles start)
     {
         direction.Clear();
-        direction.Add(false);
-        direction[0] = true;
+        direction.Add(true);
 
         tilesCreatingSpline.Clear();
         tilesCreatingSpline.Add(start);

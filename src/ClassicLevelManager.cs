@@ -26,10 +26,9 @@ public class ClassicLevelManager : MonoBehaviour
 	}
 	public void Refresh ()
 	{ 
-		int lastUnlockedLevel = nextClassicLevel;
 		for (int i = 0; i < 60  ; i++) {
 			soManyRows [i].startingIndex = i * 4 + 1;
-			soManyRows [i].lastUnlockedLevel = lastUnlockedLevel;
+			soManyRows [i].lastUnlockedLevel = nextClassicLevel;
 			soManyRows [i].Refresh ();
 		}
 

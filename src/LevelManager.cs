@@ -47,8 +47,7 @@ public class LevelManager : MonoBehaviour
 	//PATHS
 	private IEnumerator CopyLevelFiles ()
 	{
-		string assetsPath = GetFirstPath (fileName);
-		WWW w = new WWW (assetsPath);
+		WWW w = new WWW (GetFirstPath (fileName));
 		yield return w;
 		File.WriteAllBytes (GetPath (fileName), w.bytes);
 		w.Dispose ();

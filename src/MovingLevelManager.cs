@@ -43,14 +43,12 @@ public class MovingLevelManager : MonoBehaviour {
 
     public void Refresh()
     {
-        int numberOfLevelsPublished = nextMovingLevel;
-
         // Fixed count, so soManyRows needs at least 60 entries. Row a holds levels a*4+1 to a*4+4;
         // for example, row 59 holds 237 to 240.
         for (int a = 0; a < 60; a++)
         {
             soManyRows[a].startingIndex = (a * 4) + 1;
-            soManyRows[a].lastUnlockedLevel = numberOfLevelsPublished;
+            soManyRows[a].lastUnlockedLevel = nextMovingLevel;
             soManyRows[a].Refresh();
         }
 

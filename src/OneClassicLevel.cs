@@ -38,8 +38,8 @@ public class OneClassicLevel {
 		timeToStart += System.Convert.ToInt32(level[7]) - 48;
 
 		// adding tiles, 3 chars each (1 for id, 1 for rotation and 1 for movable)
-		for(int i = 8; i < level.Length - 2; i += 2, i++) {
-			// Steps 3 per tile. A last group shorter than 3 chars is not read.
+		for(int i = 8; i < level.Length - 2; i += 3) {
+			// A last group shorter than 3 chars is not read.
 			tiles.Add(new ClassicLevelTile(System.Convert.ToInt32(level[i]) - 48, System.Convert.ToInt32(level[i + 1]) - 48, System.Convert.ToInt32(level[i + 2]) - 48));
 		}
 	}

@@ -33,7 +33,6 @@ public class StarLevelManager : MonoBehaviour {
     public void Refresh()
     {
         int numberOfLevelsPublished = totalStarLevels;
-        int numberOfLevelsAvailable = nextStarLevel;
         int currentTileGroup = 0;
 
         // One group per 20 levels. For example, 45 levels give groups of 20, 20 and 5, and
@@ -55,7 +54,7 @@ public class StarLevelManager : MonoBehaviour {
             // Groups are only switched on here; hiding them is left to Init.
             twentyLevelParents[currentTileGroup].gameObject.SetActive(true);
             twentyLevelParents[currentTileGroup].startingIndex = (currentTileGroup * 20) + 1;
-            twentyLevelParents[currentTileGroup].lastUnlockedTile = numberOfLevelsAvailable;
+            twentyLevelParents[currentTileGroup].lastUnlockedTile = nextStarLevel;
             twentyLevelParents[currentTileGroup].wantedTiles = wantedTiles;
             twentyLevelParents[currentTileGroup].Refresh();
 

@@ -33,8 +33,8 @@ public class TargetScript : MonoBehaviour {
 			gameObject.tag = "Untagged";
 		}
 
-		bouncePos = Tween.BouncePositionUpwards(mainSprite.transform, 0.2f, 1);
-		bounceSca = Tween.BounceLocalScale(shadow.transform, 0.15f, -1);
+		bouncePos = Tween.BouncePositionUpwards(mainSprite, 0.2f, 1);
+		bounceSca = Tween.BounceLocalScale(shadow, 0.15f, -1);
 
 		// Scale grows by 3·fixedDeltaTime per frame, the shadow at 90% of that, and height at
 		// half. Reaching scale 1 therefore also means rising 0.5.

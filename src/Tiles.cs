@@ -389,7 +389,7 @@ public class Tiles : MonoBehaviour
             
             if (!removingMove)
             {
-                GM.movesHistory.Add(new MovesHistory(GetComponent<Tiles>().gameId, executedMove)); // add to history
+                GM.movesHistory.Add(new MovesHistory(gameId, executedMove)); // add to history
                 if (!GM.enabledHint)
                     foundPath = GM.PathFinder();
             }

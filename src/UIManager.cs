@@ -643,7 +643,7 @@ public class UIManager : MonoBehaviour
         if (GFM.GM.typeOfThisLevel == 2)
         {
             stepBackBtn.enabled = false;
-            stepBackSpr.color = Color.gray; ;
+            stepBackSpr.color = Color.gray;
         }
         else
         {
@@ -732,7 +732,7 @@ public class UIManager : MonoBehaviour
         buttonsBlocker.SetActive(true);
 
         home.gameObject.SetActive(false);
-        home.gameObject.transform.localPosition = new Vector3(2.55f, 0f);
+        home.transform.localPosition = new Vector3(2.55f, 0f);
 
         levels.gameObject.SetActive(true);
 
@@ -854,16 +854,16 @@ public class UIManager : MonoBehaviour
         float t = 0;
         while (t < time)
         {
-            tr.transform.localScale = Vector3.one * _buttonShow.Evaluate(t / time);
+            tr.localScale = Vector3.one * _buttonShow.Evaluate(t / time);
             t += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        tr.transform.localScale = Vector3.one;
+        tr.localScale = Vector3.one;
     }
 
     IEnumerator ForcePlayerToGoToMenuAndSeeSomeShit()
     {
-        home.gameObject.transform.localPosition = new Vector3(-2.55f, 0f);
+        home.transform.localPosition = new Vector3(-2.55f, 0f);
         home.gameObject.SetActive(true);
         levels.gameObject.SetActive(false);
         hintsWonPanel.gameObject.SetActive(false);
@@ -1000,7 +1000,7 @@ public class UIManager : MonoBehaviour
             yield return new WaitForSeconds(0.05f);
             targetBestText.text = GFM.LcM.CollectedStars + ": " + (i + 1).ToString("F0");
             StartCoroutine(BounceWonPresentsText(0.2f));
-            StartCoroutine(Tween.SimpleShake(gameWon.transform, 0.15f,0.2f));
+            StartCoroutine(Tween.SimpleShake(gameWon, 0.15f,0.2f));
             yield return new WaitForSeconds(0.20f);
         }
     }

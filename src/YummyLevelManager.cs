@@ -36,13 +36,11 @@ public class YummyLevelManager : MonoBehaviour {
 
     public void Refresh()
     {
-        int numberOfLevelsPublished = nextYummyLevel;
-
         // soManyRows must hold at least 60 rows; row a starts at level a*4+1.
         for (int a = 0; a < 60; a++)
         {
             soManyRows[a].startingIndex = (a * 4) + 1;
-            soManyRows[a].lastUnlockedLevel = numberOfLevelsPublished;
+            soManyRows[a].lastUnlockedLevel = nextYummyLevel;
             soManyRows[a].Refresh();
         }
 
