@@ -131,7 +131,7 @@ public class Bunny : MonoBehaviour {
 
 		while(waiting) {
 			time += Time.deltaTime;
-			if(GFM.GM.typeOfThisLevel != 2) {
+			if(GFM.GM.typeOfThisLevel != LevelManager.everythingKindOfModes.moving) {
 				if(time > 15f && textCanChange) {
 					textCanChange = false;
 					yield return StartCoroutine(Tween.ScaleToLocalScaleWithOvershoot(bunnyText, Vector3.one, 7f, 3f));
@@ -591,7 +591,7 @@ public class Bunny : MonoBehaviour {
 	/// the last passes true.
 	/// </summary>
 	IEnumerator WhenMovingCheckIfComplete() {
-		if(GFM.GM.typeOfThisLevel != 2) {
+		if(GFM.GM.typeOfThisLevel != LevelManager.everythingKindOfModes.moving) {
 			yield break;
 		}
 

@@ -195,7 +195,7 @@ public class GameFlowManager : MonoBehaviour
 	private bool CheckIfLanguageExists ()
 	{
 		if (!PlayerPrefs.HasKey (languageKey)) {
-			PlayerPrefs.SetInt (languageKey, 1);	
+			PlayerPrefs.SetInt (languageKey, LanguageConstants.Language.english);	
 			return false;
 		}
 		return true;

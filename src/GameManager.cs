@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
         bunnyScript.bunnySprite.Sprite.color = Color.white;
         bunnyScript.bunnyShadow.color = Color.white;
         bunnyScript.santaFallenShadow.color = Color.white;
-        if (typeOfThisLevel == 2)
+        if (typeOfThisLevel == LevelManager.everythingKindOfModes.moving)
         {
             bunnyScript.duration = 2f;
         }
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public IEnumerator PositionHintObjects()
     {
-        if (typeOfThisLevel != 2)
+        if (typeOfThisLevel != LevelManager.everythingKindOfModes.moving)
         {
             List<MovesHistory> solution = typeOfThisLevel == 0 ? GFM.HM.classicHints[thisLevelID] : GFM.HM.yummyHints[thisLevelID];
             foreach (MovesHistory step in solution)

@@ -215,22 +215,21 @@ public class LocalizationManager : MonoBehaviour
         string sysLang = LangM.GetSystemLanguageEnglishName();
         Debug.Log("Detected language of system: " + sysLang);
 
-        // Saved codes are 1 en, 2 de, 3 es, 4 fr, 5 it and 6 pt-BR; they must match the cases in
-        // ChangeLanguageTo.
-        int numericLanguageCode = 1;
+        // The saved codes must match the cases in ChangeLanguageTo.
+        int numericLanguageCode = LanguageConstants.Language.english;
 
         if (sysLang != "Unknown")
         {
             switch (sysLang)
             {
-                case "English": LangM.ChangeLanguage("en"); numericLanguageCode = 1; break;
-                case "French": LangM.ChangeLanguage("fr"); numericLanguageCode = 4; break;
-                case "German": LangM.ChangeLanguage("de"); numericLanguageCode = 2; break;
-                case "Italian": LangM.ChangeLanguage("it"); numericLanguageCode = 5; break;
+                case "English": LangM.ChangeLanguage("en"); numericLanguageCode = LanguageConstants.Language.english; break;
+                case "French": LangM.ChangeLanguage("fr"); numericLanguageCode = LanguageConstants.Language.french; break;
+                case "German": LangM.ChangeLanguage("de"); numericLanguageCode = LanguageConstants.Language.german; break;
+                case "Italian": LangM.ChangeLanguage("it"); numericLanguageCode = LanguageConstants.Language.italian; break;
                 // Both Portuguese names load the pt-BR set.
-                case "Portuguese": LangM.ChangeLanguage("pt-BR"); numericLanguageCode = 6; break;
-                case "Portuguese (Brazil)": LangM.ChangeLanguage("pt-BR"); numericLanguageCode = 6; break;
-                case "Spanish": LangM.ChangeLanguage("es"); numericLanguageCode = 3; break;
+                case "Portuguese": LangM.ChangeLanguage("pt-BR"); numericLanguageCode = LanguageConstants.Language.portuguese; break;
+                case "Portuguese (Brazil)": LangM.ChangeLanguage("pt-BR"); numericLanguageCode = LanguageConstants.Language.portuguese; break;
+                case "Spanish": LangM.ChangeLanguage("es"); numericLanguageCode = LanguageConstants.Language.spanish; break;
                 // Any other language loads the manager's default language but still saves code 1.
                 default: LangM.ChangeLanguage(LangM.defaultLanguage); break;
             }
@@ -243,20 +242,20 @@ public class LocalizationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the same codes as SetLanguageOnStart. A value outside 1 to 6 keeps the current
-    /// language, but it is still saved and the strings are still reloaded.
+    /// Takes the same codes as SetLanguageOnStart, those of LanguageConstants.Language. Any other
+    /// value keeps the current language, but it is still saved and the strings are still reloaded.
     /// </summary>
     public void ChangeLanguageTo(int langID)
     {
 
         switch (langID)
         {
-            case 1: LangM.ChangeLanguage("en"); break;
-            case 2: LangM.ChangeLanguage("de"); break;
-            case 3: LangM.ChangeLanguage("es"); break;
-            case 4: LangM.ChangeLanguage("fr"); break;
-            case 5: LangM.ChangeLanguage("it"); break;
-            case 6: LangM.ChangeLanguage("pt-BR"); break;
+            case LanguageConstants.Language.english: LangM.ChangeLanguage("en"); break;
+            case LanguageConstants.Language.german: LangM.ChangeLanguage("de"); break;
+            case LanguageConstants.Language.spanish: LangM.ChangeLanguage("es"); break;
+            case LanguageConstants.Language.french: LangM.ChangeLanguage("fr"); break;
+            case LanguageConstants.Language.italian: LangM.ChangeLanguage("it"); break;
+            case LanguageConstants.Language.portuguese: LangM.ChangeLanguage("pt-BR"); break;
         }
 
         GFM.SaveOnlyLanguage(langID);
@@ -387,12 +386,12 @@ public class LocalizationManager : MonoBehaviour
     {
         switch (langID)
         {
-            case 1: break;
-            case 2: break;
-            case 3: break;
-            case 4: break;
-            case 5: break;
-            case 6: break;
+            case LanguageConstants.Language.english: break;
+            case LanguageConstants.Language.german: break;
+            case LanguageConstants.Language.spanish: break;
+            case LanguageConstants.Language.french: break;
+            case LanguageConstants.Language.italian: break;
+            case LanguageConstants.Language.portuguese: break;
         }
     }
 }

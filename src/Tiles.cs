@@ -397,21 +397,21 @@ public class Tiles : MonoBehaviour
             // this is for hints
             if (GM.enabledHint && !removingMove)
             {
-                if (GM.typeOfThisLevel != 2 && 
+                if (GM.typeOfThisLevel != LevelManager.everythingKindOfModes.moving && 
                     (GM.movesHistory[GM.movesHistory.Count - 1].id != GM.move.id ||
                      GM.movesHistory[GM.movesHistory.Count - 1].move != GM.move.move))
                     GM.BackupFromMove();
-                else if (GM.typeOfThisLevel != 2)
+                else if (GM.typeOfThisLevel != LevelManager.everythingKindOfModes.moving)
                 {
                     GM.hand.SetActive(false);
                     GM.hintMove = true;
                 }
 
-                if (GM.typeOfThisLevel == 2 &&
+                if (GM.typeOfThisLevel == LevelManager.everythingKindOfModes.moving &&
                     (GM.movesHistory[GM.movesHistory.Count - 1].id != GM.movingMove.id ||
                     GM.movesHistory[GM.movesHistory.Count - 1].move != GM.movingMove.move))
                     GM.BackupFromMove();
-                else if (GM.typeOfThisLevel == 2)
+                else if (GM.typeOfThisLevel == LevelManager.everythingKindOfModes.moving)
                 {
                     GM.hand.SetActive(false);
                     GM.hintMove = true;
@@ -437,7 +437,7 @@ public class Tiles : MonoBehaviour
         {
             tr.localPosition = Vector3.Lerp(tr.localPosition, target, t);
             t += Time.deltaTime * 3f;
-            if (GM.typeOfThisLevel == 2 && GM.enabledHint)
+            if (GM.typeOfThisLevel == LevelManager.everythingKindOfModes.moving && GM.enabledHint)
                 GM.bunny.GetComponent<Bunny>().RefreshPositionOnTile();
             yield return null;
         }

@@ -594,7 +594,7 @@ public class UIManager : MonoBehaviour
             }
         }
 
-        if (GFM.GM.typeOfThisLevel != 2)
+        if (GFM.GM.typeOfThisLevel != LevelManager.everythingKindOfModes.moving)
         {
             fasterBtn.gameObject.SetActive(false);
             stepBackBtn.gameObject.SetActive(true);
@@ -640,7 +640,7 @@ public class UIManager : MonoBehaviour
             hintsGameSpr.color = Color.white;
         }
 
-        if (GFM.GM.typeOfThisLevel == 2)
+        if (GFM.GM.typeOfThisLevel == LevelManager.everythingKindOfModes.moving)
         {
             stepBackBtn.enabled = false;
             stepBackSpr.color = Color.gray;
