@@ -325,12 +325,12 @@ public class UIManager : MonoBehaviour
 
             musicButtons[1].SetSprite(musicOnOffSprites[0]);
             musicTextOnOff[0].text = GFM.LcM.On;
-
+            GFM.music = true;
             GFM.AM.StartOrStopMusic(true);
 
             musicButtons[2].SetSprite(musicOnOffSprites[0]);
             musicTextOnOff[1].text = GFM.LcM.On;
-
+            GFM.sounds = true;
             GFM.AM.StartOrStopSounds(true);
         }
         GFM.SaveOnlySound();
@@ -1096,7 +1096,7 @@ public class UIManager : MonoBehaviour
                     {
                         if (!buttonsBlocker.activeInHierarchy && GFM.GM.playing)
                         {
-                            StartCoroutine(ShowHidePauseGame(true));
+                            GFM.PauseGame(true, false);
                         }
                     }
                 }
@@ -1144,7 +1144,7 @@ public class UIManager : MonoBehaviour
                     {
                         if (!buttonsBlocker.activeInHierarchy && GFM.GM.playing)
                         {
-                            StartCoroutine(ShowHidePauseGame(true));
+                            GFM.PauseGame(true, false);
                         }
                     }
                 }

@@ -126,7 +126,7 @@ public class Session
         Transform front = Front();
         tk2dUIItem found = null;
         foreach (tk2dUIItem item in Scene.buttons)
-            if (item.name == name && item.gameObject.activeInHierarchy && (front == null || Under(item.transform, front)))
+            if (item.name == name && Visible(item.transform, front))
             {
                 found = item;
                 break;

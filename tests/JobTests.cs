@@ -37,6 +37,9 @@ public class JobTests
     public void QuitDialogClosesOrQuits()
     {
         using var run = new Run().ToMenu();
+        run.Do("tap QuitQuit");
+        Assert.Contains("no button QuitQuit on screen", run.Log);
+        Assert.False(run.Session.Ended);
         Assert.Contains("ReallyQuitText: Do you really want to quit?", run.Do("tap ShowQuit"));
         Assert.Contains("screen: MainMenu\n", run.Do("tap HideQuit"));
         run.Do("tap ShowQuit", "tap QuitQuit");
@@ -50,11 +53,15 @@ public class JobTests
         Assert.Contains("sound: all on, music off, sounds on", run.Do("tap ShowSettings", "tap MusicTrigger"));
         Assert.True(run.GFM.AM.musicSource.mute);
 
-        using var next = run.Restart();
+        var next = run.Restart();
         string settings = next.Do("tap ShowSettings");
         Assert.Contains("sound: all on, music off, sounds on", settings);
         Assert.Contains("MusicOnOffText: Off", settings);
         Assert.True(next.GFM.AM.musicSource.mute);
+
+        Assert.Contains("sound: all on, music on, sounds on", next.Do("tap GameAllSounds", "tap GameAllSounds"));
+        using var third = next.Restart();
+        Assert.Contains("sound: all on, music on, sounds on", third.Do("tap ShowSettings"));
     }
 
     [Fact]
@@ -174,10 +181,11 @@ public class JobTests
     public void GoingToTheBackgroundPausesTheLevelAndTheSound()
     {
         using var run = new Run().ToMenu();
-        run.Do("tap ShowYummyLevels", "tap level 1", "background");
+        string before = Run.Board(run.Do("tap ShowYummyLevels", "tap level 1", "background"));
         Assert.True(run.GFM.AM.musicSource.mute);
         Assert.Contains("screen: GameUI, PauseGame", run.Do("foreground"));
         Assert.False(run.GFM.AM.musicSource.mute);
+        Assert.Equal(before, Run.Board(run.Do("swipe 1 0 up")));
     }
 
     [Fact]
